@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback run after a purchase.
+/// </summary>
+public delegate void BuyAfterDo();

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public struct LevelData
+{
+    /// <summary>
+    /// Pairs a level with its Exp value.
+    /// </summary>
+    public int Level;
+    public int Exp;
+}

@@ -1,0 +1,9 @@
+public enum ShopElementState
+{
+    /// <summary>
+    /// Order of the states is kept as declared.
+    /// </summary>
+    Lock,
+    CanBuy,
+    MoneyNotEnough
+}
