@@ -1,0 +1,9 @@
+// Stand-in for the Facebook SDK (Facebook.Unity): Init only marks the SDK initialized.
+namespace Facebook.Unity
+{
+    public static class FB
+    {
+        public static bool IsInitialized { get; set; }
+        public static void Init() => IsInitialized = true;
+    }
+}
