@@ -61,10 +61,10 @@ public class BuildingGroup : SingletonMono<BuildingGroup>
             {
                 if(PlayerSave.GetPlaneState(1)[index].ObjectType == (int)ObjectType.Empty && value > 0)
                 {
-                    // Golden boxes have a 3% chance once the max building level reaches 5.
+                    // Gift boxes have a 3% chance once the max building level reaches 5.
                     if(PlayerSave.GetNowMaxBuildingLevel(1) >= 5 && Random.Range(0, 100) < 3)
                     {
-                        CloneBox(ground.transform.GetChild(0), (int)BoxType.Golden, PlayerSave.GetNowMinBuildingLevel(1));
+                        CloneBox(ground.transform.GetChild(0), (int)BoxType.NormalGift, PlayerSave.GetNowMinBuildingLevel(1));
                     }
                     else
                     {
@@ -245,7 +245,7 @@ public class BuildingGroup : SingletonMono<BuildingGroup>
                 {
                     if(PlayerSave.GetNowMaxBuildingLevel(1) >= 5 && Random.Range(0, 100) < 3)
                     {
-                        CloneBox(GroundList[index], (int)BoxType.Golden, PlayerSave.GetNowMinBuildingLevel(1));
+                        CloneBox(GroundList[index], (int)BoxType.NormalGift, PlayerSave.GetNowMinBuildingLevel(1));
                     }
                     else
                     {

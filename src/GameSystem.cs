@@ -364,7 +364,7 @@ public class GameSystem : SingletonMono<GameSystem> {
 
 		// Same four-character cut: 5 shows "5.00" and 1.234 shows "1.23".
 		number = number + 1.0000000116860974E-07;
-		return number.ToString().Substring(0, 4);
+		return number.ToString("0.0000000").Substring(0, 4);
 	}
 
 	/// <summary>
