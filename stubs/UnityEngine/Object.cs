@@ -38,8 +38,6 @@ namespace UnityEngine
             var clone = CloneObject(source, null, map);
             clone.name = source.name + "(Clone)";
             foreach (var pair in map) if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-            clone.transform.position = source.transform.position;
-            clone.transform.rotation = source.transform.rotation;
             place?.Invoke(clone);
             EngineLoop.Activate(clone);
             return (T)map[original];
