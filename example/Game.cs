@@ -20,6 +20,7 @@ public class Game
     Camera camera;
     BuildingGroup buildingGroup;
     MusicManager music;
+    List<GameObject> managers;
     public bool Ended { get; private set; }
 
     /// <summary>Builds the scene, wakes it and runs its first frame.</summary>
@@ -43,7 +44,7 @@ public class Game
         var tips = popups.Skip(15).ToArray();
         tips[0].name = "PopupDoubleMoneyActive"; tips[1].name = "PopupNotEnoughLand"; tips[2].name = "PopupNewLand";
         foreach (var p in popups) ((RectTransform)p.transform).anchoredPosition = Vector2.right * 10000f;
-        var managers = new[] { typeof(GameSystem), typeof(PopupManager), typeof(BuildingGroup), typeof(MusicManager), typeof(AdsManager),
+        managers = new[] { typeof(GameSystem), typeof(PopupManager), typeof(BuildingGroup), typeof(MusicManager), typeof(AdsManager),
             typeof(FBManager), typeof(NotificationManager), typeof(GameIAP.Purchaser), typeof(FixDpi) }.Select(t => New(t.Name, null, t)).ToList();
 
         // Shared references, as the scene sets them.
@@ -197,6 +198,9 @@ public class Game
         output.WriteLine("Marks: " + string.Join(" ", marks));
         var buttons = groups.SelectMany(g => g.GetComponentsInChildren<Transform>()).Where(t => t.name.StartsWith("Button") && Visible(t)).Select(t => t.name);
         output.WriteLine("Buttons: " + string.Join(" ", buttons));
+        var light = Get<Animator>(managers[0].GetComponent<GameSystem>(), "AnimatorCrossLight").GetCurrentAnimatorClipInfo(0)[0].clip.name;
+        var scaler = Get<CanvasScaler>(managers[8].GetComponent<FixDpi>(), "CanvasScaler1");
+        output.WriteLine($"Screen: {Screen.width}x{Screen.height}, reference {scaler.referenceResolution}, cross light {light}");
         var bgm = Get<AudioSource>(music, "BGM");
         if (bgm.isPlaying) output.WriteLine("Music: " + bgm.clip.name + (bgm.mute ? " (muted)" : "") + (bgm.loop ? " loop" : ""));
         var sound = Get<AudioSource>(music, "Sound");

@@ -7,6 +7,9 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
+// The game and the engine stand-in keep static state for the whole process: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 static class Play
 {
     /// <summary>
