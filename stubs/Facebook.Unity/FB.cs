@@ -3,7 +3,7 @@ namespace Facebook.Unity
 {
     public static class FB
     {
-        public static bool IsInitialized { get; set; }
-        public static void Init() => IsInitialized = true;
+        public static bool IsInitialized { get; private set; }
+        public static void Init() { IsInitialized = true; System.Console.WriteLine("Facebook initialized"); }
     }
 }

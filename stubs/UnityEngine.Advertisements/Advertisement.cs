@@ -13,8 +13,8 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isSupported => true;
-        public static bool isInitialized { get; set; }
-        public static void Initialize(string gameId, bool testMode) => isInitialized = true;
+        public static bool isInitialized { get; private set; }
+        public static void Initialize(string gameId, bool testMode) { isInitialized = true; Console.WriteLine("Ads initialized"); }
         public static bool IsReady() => isInitialized;
 
         public static void Show(ShowOptions showOptions)

@@ -116,7 +116,13 @@ namespace UnityEngine
             SendToAll("OnApplicationFocus", true);
         }
 
-        public static void Quit() => SendToAll("OnApplicationQuit");
+        /// <summary>The app ends as on a phone: it goes to the background, then quits.</summary>
+        public static void Quit()
+        {
+            SendToAll("OnApplicationFocus", false);
+            SendToAll("OnApplicationPause", true);
+            SendToAll("OnApplicationQuit");
+        }
 
         internal static void Step(Coroutine co)
         {
