@@ -26,6 +26,7 @@ public class Game
     /// <summary>Builds the scene, wakes it and runs its first frame.</summary>
     public Game()
     {
+        EngineLoop.LoadScene();
         camera = New("Main Camera", null, typeof(Camera)).GetComponent<Camera>();
         camera.transform.position = new Vector3(0, 0, -10);
         BuildPrefabs();

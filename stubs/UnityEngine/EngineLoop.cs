@@ -24,6 +24,9 @@ namespace UnityEngine
         public static DateTime Now => launch + TimeSpan.FromSeconds(time) + paused;
         public const float FrameTime = 1f / 60f;
 
+        /// <summary>Starts loading a scene: scripts added from now on wait for StartScene to wake.</summary>
+        public static void LoadScene() => loading = true;
+
         /// <summary>Ends scene loading: every active script gets Awake and OnEnable; Start waits for the first frame.</summary>
         public static void StartScene()
         {
