@@ -66,8 +66,9 @@ public class Game
         music = managers[3].GetComponent<MusicManager>();
         Set(music, "BGMClip", new[] { Blank<AudioClip>("Stage1") });
         Set(music, "SoundClip", Enum.GetNames(typeof(SoundName)).Skip(1).Select(Blank<AudioClip>).ToArray());
-        Set(Get<PopupTutorial>(), "TipsHand", Enumerable.Range(0, 4).Select(i => New("TipsHand" + i, Get<PopupTutorial>().transform)).ToArray());
-        foreach (var hand in Get<PopupTutorial>().transform.children().Where(t => t.name.StartsWith("TipsHand"))) hand.gameObject.SetActive(false);
+        var hands = Enumerable.Range(0, 4).Select(i => New("TipsHand" + i, Get<PopupTutorial>().transform)).ToArray();
+        foreach (var hand in hands) hand.SetActive(false);
+        Set(Get<PopupTutorial>(), "TipsHand", hands);
         var shop = Get<PopupShop>();
         var content = New("ScrollViewContent", shop.transform);
         Set(shop, "ScrollViewContent", content.transform);
@@ -189,8 +190,9 @@ public class Game
         output.WriteLine($"Camera: size {camera.orthographicSize:F1}, grounds at {(Vector2)buildingGroup.transform.position}");
         output.WriteLine("Grounds: " + string.Join(", ", buildingGroup.GroundList.Select((anchor, i) =>
         {
-            var box = Occupant(i)?.GetComponent<Box>();
-            var building = Occupant(i)?.GetComponent<Building>();
+            var occupant = Occupant(i);
+            var box = occupant?.GetComponent<Box>();
+            var building = occupant?.GetComponent<Building>();
             return i + " " + (box != null ? $"box {box.ThisBoxType} {box.SpawnLevel + 1}" : building != null ? $"building {building.BuildingLevel + 1}" : "empty");
         })));
         foreach (var popup in popups.Where(p => Visible(p.transform)))
