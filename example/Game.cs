@@ -60,6 +60,9 @@ public class Game
         var popupManager = managers[1].GetComponent<PopupManager>();
         Set(popupManager, "CanvasMoneyGroup", moneyGroup);
         Set(Get<PopupShop>(), "CanvasMoneyGroup", moneyGroup);
+        var page = hud.GetComponent<PageClick>();
+        Fill(page, page.transform);
+        Set(Get<PopupShop>(), "ImageExclamationShop", Get<RectTransform>(page, "RectTransformExclamationShop"));
         foreach (var t in tips) Set(popupManager, t.name + "Script", t);
         buildingGroup = managers[2].GetComponent<BuildingGroup>();
         Set(buildingGroup, "MainCamera", camera);
@@ -85,7 +88,6 @@ public class Game
         Get<Animator>(gameSystem, "AnimatorCrossLight").Play("StopLight");
 
         // Layout: HUD pieces in their groups, spawn timer and full notice.
-        var page = hud.GetComponent<PageClick>();
         foreach (var (field, group) in new[] { ("ButtonShop", 1), ("ButtonAchievement", 1), ("ButtonDoubleMoney", 3), ("ButtonUpgradeBox", 3),
             ("ButtonOption", 0), ("RectTransformGlobe", 0), ("RectTransformMedal", 0) })
             Get<GameObject>(page, field).transform.SetParent(groups[group].transform, false);
@@ -107,7 +109,7 @@ public class Game
     }
 
     /// <summary>
-    /// Runs one command: show, wait S, press PATH, tap N, drag N M, back, pause S, quit.
+    /// Runs one command: show, wait S, press PATH, tap N, down N, up N, drag N M, back, pause S, quit.
     /// </summary>
     public void Execute(string command, TextWriter output)
     {
@@ -122,10 +124,14 @@ public class Game
                 if (target == null || !Visible(target.transform) || !EventSystem.Press(target)) output.WriteLine("press " + words[1] + ": nothing there");
                 EngineLoop.Frame();
                 break;
-            case "tap":
-                var tapped = Occupant(int.Parse(words[1]));
-                if (tapped == null || !tapped.GetComponent<Collider2D>().enabled) output.WriteLine("tap " + words[1] + ": nothing there");
-                else { tapped.SendMessage("OnMouseDown"); tapped.SendMessage("OnMouseUp"); }
+            case "tap": case "down": case "up":
+                var touched = Occupant(int.Parse(words[1]));
+                if (touched == null || !touched.GetComponent<Collider2D>().enabled) output.WriteLine(command + ": nothing there");
+                else
+                {
+                    if (words[0] != "up") touched.SendMessage("OnMouseDown");
+                    if (words[0] != "down") touched.SendMessage("OnMouseUp");
+                }
                 EngineLoop.Frame();
                 break;
             case "drag":
@@ -186,6 +192,8 @@ public class Game
     void Show(TextWriter output)
     {
         output.WriteLine("HUD: " + string.Join(" | ", groups.Where(g => g.activeSelf).Select(g => Texts(g.transform)).Where(x => x != "")));
+        var coins = SingletonMono<GameSystem>.Instance.CoinEarnGroupRectTransform.GetComponentsInChildren<Text>().Where(x => Visible(x.transform));
+        output.WriteLine("Coins: " + string.Join(" ", coins.Select(x => x.text)));
         if (Visible(spawnBox.transform)) output.WriteLine("Spawn: " + Texts(spawnBox.transform));
         output.WriteLine($"Camera: size {camera.orthographicSize:F1}, grounds at {(Vector2)buildingGroup.transform.position}");
         output.WriteLine("Grounds: " + string.Join(", ", buildingGroup.GroundList.Select((anchor, i) =>
@@ -193,7 +201,8 @@ public class Game
             var occupant = Occupant(i);
             var box = occupant?.GetComponent<Box>();
             var building = occupant?.GetComponent<Building>();
-            return i + " " + (box != null ? $"box {box.ThisBoxType} {box.SpawnLevel + 1}" : building != null ? $"building {building.BuildingLevel + 1}" : "empty");
+            var marked = Visible(Get<Transform>(anchor.parent.GetComponent<Ground>(), "GroundMask")) ? " marked" : "";
+            return i + " " + (box != null ? $"box {box.ThisBoxType} {box.SpawnLevel + 1}" : building != null ? $"building {building.BuildingLevel + 1}" : "empty") + marked;
         })));
         foreach (var popup in popups.Where(p => Visible(p.transform)))
             output.WriteLine("Popup " + popup.name + ": " + Texts(popup.transform));
@@ -209,15 +218,17 @@ public class Game
         var sound = Get<AudioSource>(music, "Sound");
         output.WriteLine("Sounds: " + string.Join(" ", sound.oneShots.Select(s => s.clip.name + (s.muted ? "(muted)" : ""))));
         sound.oneShots.Clear();
+        output.WriteLine("Effects: " + string.Join(" ", Effect.Appeared));
+        Effect.Appeared.Clear();
     }
 
     void BuildPrefabs()
     {
         GameObject Prefab(string field, params Type[] types) => prefabs[field] = New(field.Replace("Prefab", ""), null, types);
-        foreach (var name in new[] { "ConfettiPrefab", "ParticleOpenBox" }) Prefab(name);
+        foreach (var name in new[] { "ConfettiPrefab", "ParticleOpenBox" }) Prefab(name, typeof(Effect));
         prefabs["ParitcleOpenBox"] = prefabs["ParticleOpenBox"];
         Fill(Prefab("CoinEarnPrefab", typeof(RectTransform), typeof(CoinEarn)).GetComponent<CoinEarn>(), prefabs["CoinEarnPrefab"].transform);
-        Prefab("FuseLightPrefab", typeof(FuseLight));
+        Prefab("FuseLightPrefab", typeof(FuseLight), typeof(Effect));
         var ground = Prefab("GroundPrefab", typeof(SpriteRenderer), typeof(Ground)).GetComponent<Ground>();
         New("Anchor", ground.transform);
         Set(ground, "GroundSpriteRenderer", ground.GetComponent<SpriteRenderer>());
@@ -317,6 +328,14 @@ public class Game
     static string Strip(string name, string part, bool prefix = false) =>
         prefix ? (name.StartsWith(part) ? name.Substring(part.Length) : name) : (name.EndsWith(part) ? name.Substring(0, name.Length - part.Length) : name);
     static object NewBlank(Type type, string name) { var o = (UnityEngine.Object)Activator.CreateInstance(type); o.name = name; return o; }
+}
+
+/// <summary>On the effect prefabs (open-box particles, fuse light, confetti), which the engine plays and
+/// lets go: each clone notes that it appeared, for the next show.</summary>
+class Effect : MonoBehaviour
+{
+    public static readonly List<string> Appeared = new List<string>();
+    void Awake() => Appeared.Add(name.Replace("(Clone)", ""));
 }
 
 static class TransformExtensions

@@ -119,8 +119,10 @@ public class BoardTests
             "press ButtonOption;tap 0;show;press PopupOption/ButtonX;tap 0;show"));
         Assert.Contains("Grounds: 0 box Common 3, 1 empty", s[0]);
         Assert.DoesNotContain("OpenBox", s[0]);
+        Assert.Equal("Effects:", Line(s[0], "Effects:"));
         Assert.Contains("Grounds: 0 building 3, 1 empty", s[1]);
         Assert.Contains("Sounds: Buttons OpenBox", s[1]);
+        Assert.Equal("Effects: ParticleOpenBox", Line(s[1], "Effects:"));
         Assert.StartsWith("TextLevel=1 | TextExp=0/5 | TextMoney=0.00 | TextMoneyEarn=4.00", s[1]);
     }
 
@@ -170,24 +172,28 @@ public class BoardTests
     public void Merge()
     {
         var s = Shows(Play.Run(Play.Data(s => { s.Level = 2; s.NowMaxBuildingLevel = 4; s.PlaneState = Play.Grounds("b4", "b4", "b2", "c1"); }),
-            "press ButtonShop;drag 2 3;show;drag 3 4;drag 4 0;show;drag 1 4;wait 1;show;tap 2;drag 0 5;press PopupNewBuilding/ButtonOK;show;press PopupShopTips/ButtonShop;show"));
+            "down 0;show;up 0;press ButtonShop;drag 2 3;show;drag 3 4;drag 4 0;show;drag 1 4;wait 1;show;tap 2;drag 0 5;press PopupNewBuilding/ButtonOK;show;press PopupShopTips/ButtonShop;show"));
+        // Pressing a building marks the grounds of its equal buildings; lifting the finger clears them.
+        Assert.Contains("Grounds: 0 building 4, 1 building 4 marked, 2 building 2, 3 box Common 1, 4 empty", s[0]);
+        Assert.DoesNotContain("marked", s[1]);
         // The shop stays locked below building 5. Onto a box: the box moves over; onto an empty ground: the
         // building moves; onto another level: they swap.
-        Assert.DoesNotContain("Popup ", s[0]);
-        Assert.Contains("Grounds: 0 building 4, 1 building 4, 2 box Common 1, 3 building 2, 4 empty", s[0]);
-        Assert.Contains("Grounds: 0 building 2, 1 building 4, 2 box Common 1, 3 empty, 4 building 4, 5 empty", s[1]);
-        Assert.StartsWith("TextLevel=2 | TextExp=0/20 | TextMoney=0.00 | TextMoneyEarn=20.0", s[1]);
+        Assert.DoesNotContain("Popup ", s[1]);
+        Assert.Contains("Grounds: 0 building 4, 1 building 4, 2 box Common 1, 3 building 2, 4 empty", s[1]);
+        Assert.Contains("Grounds: 0 building 2, 1 building 4, 2 box Common 1, 3 empty, 4 building 4, 5 empty", s[2]);
+        Assert.StartsWith("TextLevel=2 | TextExp=0/20 | TextMoney=0.00 | TextMoneyEarn=20.0", s[2]);
         // Equal: building 5 with 4 exp and the earning recounted (19 + 2), first reached.
-        Assert.Contains("Grounds: 0 building 2, 1 empty, 2 box Common 1, 3 empty, 4 building 5, 5 empty", s[2]);
-        Assert.StartsWith("TextLevel=2 | TextExp=4/20 | TextMoney=0.00 | TextMoneyEarn=21.0", s[2]);
-        Assert.Contains("Popup PopupNewBuilding: TextBuildingName=Farmhouse", s[2]);
-        Assert.Contains("Sounds: FuseBuilding NewBuilding", s[2]);
-        Assert.Contains("RectTransformExclamationShop", s[2]);
-        // While the popup is open taps and drags do nothing; its OK shows the shop tips, which open the shop.
         Assert.Contains("Grounds: 0 building 2, 1 empty, 2 box Common 1, 3 empty, 4 building 5, 5 empty", s[3]);
-        Assert.Contains("Popup PopupShopTips", s[3]);
-        Assert.DoesNotContain("PopupNewBuilding", s[3]);
-        Assert.Contains("ScrollViewContent/1/TextBuidlingName=Hut | ScrollViewContent/1/TextCost=240 | ScrollViewContent/2/TextBuidlingName=?????", s[4]);
+        Assert.StartsWith("TextLevel=2 | TextExp=4/20 | TextMoney=0.00 | TextMoneyEarn=21.0", s[3]);
+        Assert.Contains("Popup PopupNewBuilding: TextBuildingName=Farmhouse", s[3]);
+        Assert.Contains("Sounds: FuseBuilding NewBuilding", s[3]);
+        Assert.Equal("Effects: FuseLight", Line(s[3], "Effects:"));
+        Assert.Contains("RectTransformExclamationShop", s[3]);
+        // While the popup is open taps and drags do nothing; its OK shows the shop tips, which open the shop.
+        Assert.Contains("Grounds: 0 building 2, 1 empty, 2 box Common 1, 3 empty, 4 building 5, 5 empty", s[4]);
+        Assert.Contains("Popup PopupShopTips", s[4]);
+        Assert.DoesNotContain("PopupNewBuilding", s[4]);
+        Assert.Contains("ScrollViewContent/1/TextBuidlingName=Hut | ScrollViewContent/1/TextCost=240 | ScrollViewContent/2/TextBuidlingName=?????", s[5]);
     }
 
     [Fact]
@@ -198,22 +204,26 @@ public class BoardTests
             "show;wait 3.1;show;wait 3;show"));
         Assert.StartsWith("TextLevel=5 | TextExp=0/125 | TextMoney=0.00 | TextMoneyEarn=24.0", s[0]);
         Assert.StartsWith("TextLevel=5 | TextExp=0/125 | TextMoney=144 | TextMoneyEarn=24.0", s[1]);
+        Assert.Equal(("Coins:", "Coins: +7.20 +136"), (Line(s[0], "Coins:"), Line(s[1], "Coins:"))); // a coin for each payment
         Assert.StartsWith("TextLevel=5 | TextExp=0/125 | TextMoney=288 | TextMoneyEarn=24.0", s[2]);
     }
 
     [Fact]
     public void LevelUp()
     {
-        // Level 25 with one prestige: merging two tents gives 1 + 2 exp, reaching level 26's need.
-        var s = Shows(Play.Run(Play.Data(s => { s.Level = 25; s.Prestige = 1; s.Exp = 3124; s.NowMaxBuildingLevel = 2; s.PlaneState = Play.Grounds("b1", "b1"); }),
+        // Level 28 with four prestiges, the gift counting (the shop mark hidden): merging two tents gives 1 + 8 exp, reaching level 29's need.
+        var s = Shows(Play.Run(Play.Data(s => { s.Level = 28; s.Prestige = 4; s.Exp = 3911; s.FreeGiftBoxTime = 5000; s.NowMaxBuildingLevel = 2; s.PlaneState = Play.Grounds("b1", "b1"); }),
             "show;drag 0 1;wait 1;show;press PopupNewLand/CloseButton;show"));
-        Assert.Contains("Camera: size 37.1, grounds at (0.0, 18.0)", s[0]);
-        Assert.EndsWith("29 empty", Line(s[0], "Grounds:"));
-        Assert.StartsWith("TextLevel=26 | TextExp=2/3380", s[1]);
-        Assert.EndsWith("29 empty, 30 empty", Line(s[1], "Grounds:"));
-        Assert.Contains("Camera: size 40.8, grounds at (0.0, 20.", s[1]);
+        Assert.Contains("Camera: size 40.8, grounds at (0.0, 20.2)", s[0]);
+        Assert.EndsWith("32 empty", Line(s[0], "Grounds:"));
+        Assert.DoesNotContain("ExclamationShop", Line(s[0], "Marks:"));
+        Assert.StartsWith("TextLevel=29 | TextExp=0/4205", s[1]);
+        Assert.EndsWith("32 empty, 33 empty", Line(s[1], "Grounds:"));
+        Assert.Contains("Camera: size 44.6, grounds at (0.0, 22.", s[1]);
         Assert.Contains("Popup PopupNewLand", s[1]);
         Assert.Contains("Sounds: FuseBuilding NewGround Confetti", s[1]);
+        Assert.Equal("Effects: FuseLight Confetti", Line(s[1], "Effects:"));
+        Assert.Contains("RectTransformExclamationShop", Line(s[1], "Marks:")); // the shop alert, on the HUD
         Assert.Contains("Popup PopupPrestigeAsk", s[2]);
         Assert.DoesNotContain("PopupNewLand", s[2]);
     }
