@@ -330,38 +330,25 @@ public class MetaTests
     [Fact]
     public void ScreenFits()
     {
-        Assert.Equal("Screen: 1125x2436, reference (1125.0, 2436.0), cross light StopLight", Play.Last(Play.Run(Saved(), "show", "1125x2436"), "Screen:"));
-        Assert.Equal("Screen: 1080x2160, reference (800.0, 600.0), cross light StopLight", Play.Last(Play.Run(Saved(), "show", "1080x2160"), "Screen:"));
+        Assert.Equal("Screen: 1125x2436, reference (1125.0, 2436.0), cross light StopLight", Play.Last(Play.Run(Saved(), "show", "--screen 1125x2436"), "Screen:"));
+        Assert.Equal("Screen: 1080x2160, reference (800.0, 600.0), cross light StopLight", Play.Last(Play.Run(Saved(), "show", "--screen 1080x2160"), "Screen:"));
     }
-
-    static void AssertNear(Vector3 expected, Vector3 actual) => Assert.True(Math.Abs(expected.x - actual.x) + Math.Abs(expected.y - actual.y) + Math.Abs(expected.z - actual.z) < 0.1f, $"expected {expected}, got {actual}");
 
     [Fact]
     public void DOTweenSamples()
     {
-        var basics = new GameObject("Basics").AddComponent<Basics>();
-        basics.cubeA = new GameObject("CubeA").transform;
-        basics.cubeB = new GameObject("CubeB").transform;
-        basics.cubeB.position = new Vector3(1, 1, 1);
-        var sequences = new GameObject("Sequences").AddComponent<Sequences>();
-        sequences.target = new GameObject("Target").transform;
-        EngineLoop.StartScene();
-        EngineLoop.Frame();
-        EngineLoop.Run(1);
-        AssertNear(new Vector3(-2, 2, 0), basics.cubeA.position);
-        AssertNear(new Vector3(-1, 3, 1), basics.cubeB.position);
-        EngineLoop.Run(1);
-        AssertNear(Vector3.zero, basics.cubeA.position);
-        AssertNear(new Vector3(1, 1, 1), basics.cubeB.position);
-        // Sequences, 2 s in: moved up, right and flattened; after four yoyo loops back at the start.
-        AssertNear(new Vector3(4, 2, 0), sequences.target.position);
-        Assert.InRange(sequences.target.localScale.y, 0.15f, 0.25f);
-        EngineLoop.Run(6.5f);
-        AssertNear(Vector3.zero, sequences.target.position);
-        Assert.Equal(1f, sequences.target.localScale.y, 2);
-        foreach (var c in new Component[] { basics, basics.cubeA, basics.cubeB, sequences, sequences.target }) UnityEngine.Object.Destroy(c.gameObject);
-        EngineLoop.Frame();
+        // Each show's line for an object: its position, rotation and scale.
+        string[] Shows(string scene, string commands, string name) => Play.Run(Play.Data(), commands, "--scene " + scene).Replace("-0.0", "0.0")
+            .Split('\n').Where(l => l.StartsWith(name + ":")).Select(l => l.Substring(name.Length + 11).TrimEnd()).ToArray();
+        // Basics: both cubes move by (-2, 2, 0) in a second and back in the next, forever.
+        var moves = new[] { "(-2.0, 2.0, 0.0)", "(0.0, 0.0, 0.0)", "(-2.0, 2.0, 0.0)" }.Select(p => p + ", rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0)");
+        foreach (var cube in new[] { "cubeA", "cubeB" }) Assert.Equal(moves, Shows("Basics", "wait 1;show;wait 1;show;wait 1;show", cube));
+        // Sequences: up, turned and right halfway; flattened at the end; after four yoyo loops back at the start.
+        Assert.Equal(new[] { "(2.0, 2.0, 0.0), rotation (0.0, 135.0, 0.0), scale (1.0, 1.0, 1.0)", "(4.0, 2.0, 0.0), rotation (0.0, 135.0, 0.0), scale (1.0, 0.2, 1.0)",
+            "(0.0, 0.0, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0)" }, Shows("Sequences", "wait 1;show;wait 1;show;wait 6;show", "target"));
     }
+
+    static void AssertNear(Vector3 expected, Vector3 actual) => Assert.True(Math.Abs(expected.x - actual.x) + Math.Abs(expected.y - actual.y) + Math.Abs(expected.z - actual.z) < 0.1f, $"expected {expected}, got {actual}");
 
     class ShiftedShadow : ModifiedShadow
     {

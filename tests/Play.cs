@@ -38,10 +38,10 @@ static class Play
         Level = int.Parse(g.Substring(1)) - 1,
     }).ToList();
 
-    /// <summary>Runs the game on the folder with the commands (";" between them) and returns what it printed.</summary>
-    public static string Run(string data, string commands, string screen = "1080x1920")
+    /// <summary>Runs the start on the folder with the commands (";" between them) and returns what it printed.</summary>
+    public static string Run(string data, string commands, string options = "--screen 1080x1920")
     {
-        var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Example.dll")}\" --data \"{data}\" --screen {screen}")
+        var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Example.dll")}\" --data \"{data}\" {options}")
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
         };
