@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -38,16 +39,16 @@ public class MetaTests
     [Fact]
     public void AwayEarnings()
     {
-        // Earning 1 a second, so that the second or two the save's close time may be off do not show.
-        var output = Play.Run(Saved("b1,,,,,,,", s => s.MoneyEarn = 1, away: 600),
+        // Three hours away, of which two count (so that however long the start takes does not show), earning 1 a second.
+        var output = Play.Run(Saved("b1,,,,,,,", s => s.MoneyEarn = 1, away: 3 * 3600),
             "show;press PopupBackEarn/ButtonDouble;show;press PopupBackEarnDoubleTips/ButtonX;show");
         var sections = output.Split("HUD:");
-        Assert.Contains("Popup PopupBackEarn: TextEarn=120 | TextDouble=240", sections[1]); // 600 s x 0.2
-        Assert.Contains("TextMoney=120 ", sections[1]);
+        Assert.Contains("Popup PopupBackEarn: TextEarn=1.44K | TextDouble=2.88K", sections[1]); // 7200 s x 0.2
+        Assert.Contains("TextMoney=1.44K ", sections[1]);
         Assert.Contains("Grounds: 0 building 1, 1 box Common 1, 2 box Common 1, 3 box Common 1, 4 box Common 1, 5 box Common 1, 6 box Common 1, 7 box Common 1\n", sections[1]);
         Assert.Equal(1, Count(output, "Ad shown"));
-        Assert.Contains("Popup PopupBackEarnDoubleTips: TextDouble=240", sections[2]);
-        Assert.Contains("TextMoney=240 ", sections[2]);
+        Assert.Contains("Popup PopupBackEarnDoubleTips: TextDouble=2.88K", sections[2]);
+        Assert.Contains("TextMoney=2.88K ", sections[2]);
         Assert.DoesNotContain("Popup", sections[3]);
     }
 
@@ -60,18 +61,17 @@ public class MetaTests
         var output = Launch(30);
         Assert.DoesNotContain("PopupBackEarn", output);
         Assert.Contains("TextMoney=0.00", Play.Last(output, "HUD:"));
-        // At most two hours count.
-        Assert.Contains("Popup PopupBackEarn: TextEarn=14.4K", Launch(3 * 3600));
         // Each prestige adds 20% to what is paid (not to the amount shown), the ad's payment too.
         output = Launch(3 * 3600, 2, "show;press PopupBackEarn/ButtonDouble;show");
         Assert.Contains("Popup PopupBackEarn: TextEarn=14.4K", output);
         Assert.Contains("TextMoney=20.1K", output.Split('\n').First(l => l.StartsWith("HUD:")));
         Assert.Contains("TextMoney=40.3K", Play.Last(output, "HUD:"));
         Assert.Contains("Popup PopupBackEarnDoubleTips: TextDouble=28.8K", output);
-        // Seconds of double money earn 0.4: covering half of a 600 s absence, and all of it.
-        foreach (var (doubleMoney, earn) in new[] { (300, "1.80K"), (1000, "2.40K") })
+        // Seconds of double money earn 0.4, the rest 0.2, of the two hours that count of a three-hour pause: with double
+        // money for about half of them (7200 x 2 + 3620 x 2, less 2 for each second the start takes), and for all of them.
+        foreach (var (doubleMoney, earn) in new[] { (3620, "21.6K"), (8000, "28.8K") })
         {
-            output = Play.Run(Saved(doubleMoney: doubleMoney), "pause 600;wait 1;show");
+            output = Play.Run(Saved(doubleMoney: doubleMoney), "pause 10800;wait 1;show");
             Assert.Contains("Popup PopupBackEarn: TextEarn=" + earn + " |", output);
         }
     }
@@ -279,13 +279,15 @@ public class MetaTests
     public void PauseResume()
     {
         var data = Saved("b3,c1,,,,,,", s => { s.NowMaxBuildingLevel = 5; s.FreeGiftBoxTime = 5000; }, doubleMoney: 1000);
-        var output = Play.Run(data, "pause 600;wait 1;show;press PopupBackEarn/ButtonX;press ButtonDoubleMoney;show;press PopupDoubleMoney/ButtonX;press ButtonShop;show");
-        var sections = output.Split("HUD:");
-        Assert.Contains("Popup PopupBackEarn: TextEarn=960 |", sections[1]); // earning 4 (building 3), all 600 s doubled
-        Assert.DoesNotContain("empty", Play.Last(sections[1], "Grounds:")); // boxes fill the empty grounds
-        // 600 s (and the second or two the save's close time may be off) less on both timers.
-        Assert.Matches("Popup PopupDoubleMoney: TextRemainTime=0:06:3[6-9]", sections[2]);
-        Assert.Matches("TextTime=1:13:1[6-9]$", Play.Last(sections[3], "Popup PopupShop:"));
+        const string timers = "press ButtonDoubleMoney;show;press PopupDoubleMoney/ButtonX;press ButtonShop;show;press PopupShop/ButtonClose;";
+        var sections = Play.Run(data, timers + "pause 600;wait 1;show;press PopupBackEarn/ButtonX;" + timers).Split("HUD:");
+        // The close time keeps whole seconds, so the pause counts as 600 or 601 s.
+        Assert.Matches("Popup PopupBackEarn: TextEarn=96[01] \\|", sections[3]); // earning 4 (building 3), all of it doubled
+        Assert.DoesNotContain("empty", Play.Last(sections[3], "Grounds:")); // boxes fill the empty grounds
+        // Both timers as before less the pause and the second or two played.
+        int Left(string section, string text) => (int)TimeSpan.Parse(Regex.Match(section, text + "=([0-9:]+)").Groups[1].Value).TotalSeconds;
+        Assert.InRange(Left(sections[1], "TextRemainTime") - Left(sections[4], "TextRemainTime"), 600, 603);
+        Assert.InRange(Left(sections[2], "TextTime") - Left(sections[5], "TextTime"), 600, 603);
         var save = SaveFile(data);
         Assert.Equal(2, save.PlaneState[0].ObjectType);
         Assert.Equal(1, save.PlaneState[1].ObjectType);
