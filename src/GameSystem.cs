@@ -124,20 +124,19 @@ public class GameSystem : SingletonMono<GameSystem> {
 	}
 
 	/// <summary>
-	/// Runs after every Awake, so the save is already loaded. The recover checks run first and
-	/// store the double time already reduced by the time away, and MathBackToEarn then reads that
-	/// reduced value.
+	/// Runs after every Awake, so the save is already loaded. MathBackToEarn runs first and reads
+	/// the double time saved at close, before the recover checks reduce it by the time away.
 	/// </summary>
 	private void Start() {
 		// 最大遊戲幀數.
 		Application.targetFrameRate = 60;
 
+		// 算之前有賺的錢，然後秀視窗.
+		MathBackToEarn();
+
 		// 檢查雙倍相關.
 		CheckRecoverDoubleMoney();
 		CheckRecoverFreeGiftTime();
-
-		// 算之前有賺的錢，然後秀視窗.
-		MathBackToEarn();
 
 		// 背景音樂.
 		SingletonMono<MusicManager>.Instance.PlayBGM(BGMName.Stage1, true);
@@ -167,12 +166,16 @@ public class GameSystem : SingletonMono<GameSystem> {
 	private void OnApplicationQuit() {
 	}
 
+	// Set by the first pause; until then a resume call comes from the launch.
+	private bool IsPaused = false;
+
 	// 暫停時要保存資料進硬碟.
 	private void OnApplicationPause(bool pause) {
 		// Close time is recorded on every pause. If the tutorial is unfinished, the save and prefs
 		// are wiped, so the next launch starts the tutorial again. Saving is skipped only when
 		// that wipe happened and the tutorial is still unfinished.
 		if(pause == true) {
+			IsPaused = true;
 
 			// [對齊] 初始化格子對齊狀態.
 			SingletonMono<BuildingGroup>.Instance.DoSetPlaneState();
@@ -191,8 +194,9 @@ public class GameSystem : SingletonMono<GameSystem> {
 				PlayerSave.Save();
 			}
 		}
-		else {
-			// Paused coroutines don't tick, so time away is applied once on resume.
+		else if(IsPaused == true) {
+			// Paused coroutines don't tick, so time away is applied once on resume. The call Unity
+			// also makes at launch, with no pause before it, applies nothing: Start already has.
 			StartCoroutine(WaitUnbiasedTime());
 		}
 	}

@@ -84,12 +84,12 @@ public class PopupDoubleMoney : Popup {
     /// </summary>
     public void CheckButtonState(float time) {
         if (time > 0) {
-            RectTransformLight.anchoredPosition = Vector2.up * 273f;
+            RectTransformLight.anchoredPosition = Vector2.right * 10000f;
             ImageButtonDoIt.sprite = SpriteButtonDoIt[1];
             ButtonDoItScript.enabled = false;
         }
         else {
-            RectTransformLight.anchoredPosition = Vector2.right * 10000f;
+            RectTransformLight.anchoredPosition = Vector2.up * 273f;
             ImageButtonDoIt.sprite = SpriteButtonDoIt[0];
             ButtonDoItScript.enabled = true;
         }

@@ -118,7 +118,7 @@ public class PopupShop : Popup {
     /// </summary>
     public void UnlockShopElement(int level) {
         int index = 0;
-        for (int i = 5; i <= level; ++i) {
+        for (int i = 5; i <= level && i <= 40; ++i) {
             if (i == 7 || i == 11 || i == 31) {
                 continue;
             }

@@ -74,6 +74,8 @@ public class MetaTests
             output = Play.Run(Saved(doubleMoney: doubleMoney), "pause 10800;wait 1;show");
             Assert.Contains("Popup PopupBackEarn: TextEarn=" + earn + " |", output);
         }
+        // At launch too, the double money left at close counts, not what is left after the time away.
+        Assert.Contains("Popup PopupBackEarn: TextEarn=28.8K |", Play.Run(Saved(away: 10800, doubleMoney: 8000), "show"));
     }
 
     [Fact]
