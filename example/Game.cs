@@ -1,4 +1,4 @@
-// The start's game: the scene as the engine would load it (the real scripts, their serialized fields, the
+// The example program's game: the scene as the engine would load it (the real scripts, their serialized fields, the
 // prefabs with blank art), and the engine's part of running it: the player loop, taps, drags, keys, the
 // host's pause and quit, and the screen shown as text.
 using System;

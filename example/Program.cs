@@ -1,4 +1,4 @@
-// The start: stands where the engine would. Options: --data DIR (save file and prefs), --screen WxH,
+// The example program: stands where the engine would. Options: --data DIR (save file and prefs), --screen WxH,
 // --scene Basics or Sequences (a sample scene; else the game's). It builds the scene, then reads commands
 // from standard input, one a line (see Game.Execute and Sample.Execute).
 using System;
@@ -26,7 +26,7 @@ public static class Program
     }
 }
 
-/// <summary>A scene the start runs: the game's, or a sample's.</summary>
+/// <summary>A scene the example program runs: the game's, or a sample's.</summary>
 public interface IScene
 {
     bool Ended { get; }

@@ -1,4 +1,4 @@
-// The start's sample scenes (--scene Basics, --scene Sequences): the script on an object and a new object
+// The example program's sample scenes (--scene Basics, --scene Sequences): the script on an object and a new object
 // for each of its Transform fields, run by the same player loop. Commands: wait S, show, quit.
 using System;
 using System.Collections.Generic;

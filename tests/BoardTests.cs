@@ -1,4 +1,4 @@
-// Jobs 1-9 (board, boxes, merge, earning, level, shop) through the start, then the rules they rest on.
+// The board, boxes, merging, earning, levels and the shop through the example program, then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,5 @@
-// Jobs 10-26 (jobs.md): each job through the start's scene, then the rules those jobs rest on.
+// Double and away money, achievements, prestige, the other popups, pause, services and the samples through the
+// example program, then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +40,7 @@ public class MetaTests
     [Fact]
     public void AwayEarnings()
     {
-        // Three hours away, of which two count (so that however long the start takes does not show), earning 1 a second.
+        // Three hours away, of which two count (so that however long starting takes does not show), earning 1 a second.
         var output = Play.Run(Saved("b1,,,,,,,", s => s.MoneyEarn = 1, away: 3 * 3600),
             "show;press PopupBackEarn/ButtonDouble;show;press PopupBackEarnDoubleTips/ButtonX;show");
         var sections = output.Split("HUD:");
@@ -68,7 +69,7 @@ public class MetaTests
         Assert.Contains("TextMoney=40.3K", Play.Last(output, "HUD:"));
         Assert.Contains("Popup PopupBackEarnDoubleTips: TextDouble=28.8K", output);
         // Seconds of double money earn 0.4, the rest 0.2, of the two hours that count of a three-hour pause: with double
-        // money for about half of them (7200 x 2 + 3620 x 2, less 2 for each second the start takes), and for all of them.
+        // money for about half of them (7200 x 2 + 3620 x 2, less 2 for each second starting takes), and for all of them.
         foreach (var (doubleMoney, earn) in new[] { (3620, "21.6K"), (8000, "28.8K") })
         {
             output = Play.Run(Saved(doubleMoney: doubleMoney), "pause 10800;wait 1;show");

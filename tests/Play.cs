@@ -1,5 +1,5 @@
-// Test helpers: a data folder holding a save and prefs written as the game writes them, and the start
-// (example/) run in a process of its own on that folder with typed commands.
+// Test helpers: a data folder holding a save and prefs written as the game writes them, and the example
+// program (example/) run in a process of its own on that folder with typed commands.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -38,7 +38,7 @@ static class Play
         Level = int.Parse(g.Substring(1)) - 1,
     }).ToList();
 
-    /// <summary>Runs the start on the folder with the commands (";" between them) and returns what it printed.</summary>
+    /// <summary>Runs the example program on the folder with the commands (";" between them) and returns what it printed.</summary>
     public static string Run(string data, string commands, string options = "--screen 1080x1920")
     {
         var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Example.dll")}\" --data \"{data}\" {options}")

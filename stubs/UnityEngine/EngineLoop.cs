@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: life-cycle messages sent by name, coroutines, deferred
-// destroys, the clock, and the host's pause, resume, focus and quit. The start (example/) drives it.
+// destroys, the clock, and the host's pause, resume, focus and quit. The example program (example/) drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
