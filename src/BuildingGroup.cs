@@ -98,7 +98,7 @@ public class BuildingGroup : SingletonMono<BuildingGroup>
 
     public void DoSetPlaneState()
     {
-        List<PlaneState> planeStageList = new List<PlaneState>();
+        List<PlaneState> planeStateList = new List<PlaneState>();
         PlaneState planeState;
         // A fresh PlaneState is made per ground so list entries are not shared; an empty ground
         // keeps only ObjectType Empty.
@@ -126,10 +126,10 @@ public class BuildingGroup : SingletonMono<BuildingGroup>
                     planeState.Level = building.BuildingLevel;
                 }
             }
-            planeStageList.Add(planeState);
+            planeStateList.Add(planeState);
             planeState = new PlaneState();
         }
-        PlayerSave.SetPlaneStatge(1, planeStageList);
+        PlayerSave.SetPlaneStatge(1, planeStateList);
     }
 
     public void ActiveGroundMask(int level, Transform parent)

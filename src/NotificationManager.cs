@@ -67,10 +67,10 @@ public class NotificationManager : MonoBehaviour
     {
         if (PlayerSave.GetFreeGiftBoxTime(1) <= 0)
             return;
-        int num1 = PlayerSave.GetFreeGiftBoxTime(1) / 3600;
-        int num2 = (PlayerSave.GetFreeGiftBoxTime(1) - num1 * 60 * 60) / 60;
-        int num3 = PlayerSave.GetFreeGiftBoxTime(1) - num1 * 60 * 60 - num2 * 60;
-        LocalNotification.SendNotification(11, new System.TimeSpan(num1, num2, num3), "Fuse City", PushFreeGiftContent, Color.clear, true, true, true, "app_icon");
+        int hours = PlayerSave.GetFreeGiftBoxTime(1) / 3600;
+        int minutes = (PlayerSave.GetFreeGiftBoxTime(1) - hours * 60 * 60) / 60;
+        int seconds = PlayerSave.GetFreeGiftBoxTime(1) - hours * 60 * 60 - minutes * 60;
+        LocalNotification.SendNotification(11, new System.TimeSpan(hours, minutes, seconds), "Fuse City", PushFreeGiftContent, Color.clear, true, true, true, "app_icon");
     }
 
     /// <summary>

@@ -396,10 +396,10 @@ public class PlayerSave
         string key = "KEY_HERE";//8words
         string iv = "IV__HERE";//8words
         //解密
-        using (DESCryptoServiceProvider aes = new DESCryptoServiceProvider())
+        using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
         {
-            aes.Key = Encoding.ASCII.GetBytes(key);
-            aes.IV = Encoding.ASCII.GetBytes(iv);
+            des.Key = Encoding.ASCII.GetBytes(key);
+            des.IV = Encoding.ASCII.GetBytes(iv);
 
             // Reads the text as hex pairs; an odd trailing character is dropped.
             byte[] inputByteArray = new byte[encrypt.Length / 2];
@@ -411,7 +411,7 @@ public class PlayerSave
                 j += 2;
             }
 
-            ICryptoTransform desText = aes.CreateDecryptor();
+            ICryptoTransform desText = des.CreateDecryptor();
             // ASCII on both sides, so non-ASCII characters in the JSON do not survive the round
             // trip.
             return Encoding.ASCII.GetString(desText.TransformFinalBlock(inputByteArray, 0, inputByteArray.Length));
