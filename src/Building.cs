@@ -188,8 +188,7 @@ public class Building : MonoBehaviour
         {
             if(SingletonMono<BuildingGroup>.Instance.GroundList[index].childCount > 0)
             {
-                Building building = null;
-                building = SingletonMono<BuildingGroup>.Instance.GroundList[index].GetComponentInChildren<Building>();
+                Building building = SingletonMono<BuildingGroup>.Instance.GroundList[index].GetComponentInChildren<Building>();
                 if(building != null && building != passBuilding) 
                 { 
                     // Each prestige adds 20%: base earn 10 at prestige 3 gives 10 + 10 * 0.2 * 3 =

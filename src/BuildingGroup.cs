@@ -37,7 +37,7 @@ public class BuildingGroup : SingletonMono<BuildingGroup>
         int closeSeconds = (int)new System.TimeSpan(UnbiasedTime.Instance.Now().Ticks - PlayerSave.GetCloseTime().Ticks).TotalSeconds;
         // Offline boxes come at one per 10 seconds of closed time, and at most one per empty saved
         // slot.
-        int value = (int)(closeSeconds/10);
+        int value = closeSeconds / 10;
         
         GameObject ground = null;
         Vector2[] defaultPlace = PlaceManager.Instance.GetDefaultPlace();

@@ -15,8 +15,8 @@ public class NotificationManager : MonoBehaviour
 
     private void Start()
     {
-        PushFreeGiftContent = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200024U);
-        PushNotPlayContent = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200025U);
+        PushFreeGiftContent = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200024);
+        PushNotPlayContent = Singleton<LocaliztionManager>.Instance.LocaliztionText(1200025);
         // Clears reminders left from the previous session, since focus may not be gained on first
         // launch.
         CancelPush();

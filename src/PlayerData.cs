@@ -387,8 +387,7 @@ public class PlayerSave
             byte[] inputByteArray = Encoding.ASCII.GetBytes(source);
             ICryptoTransform desText = des.CreateEncryptor();
             // Output is hex text without dashes, two characters per cipher byte.
-            var result = BitConverter.ToString(desText.TransformFinalBlock(inputByteArray, 0, inputByteArray.Length)).Replace("-", string.Empty);
-            return result;
+            return BitConverter.ToString(desText.TransformFinalBlock(inputByteArray, 0, inputByteArray.Length)).Replace("-", string.Empty);
         }
     }
     private static string DecryptString(string encrypt)

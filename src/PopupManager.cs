@@ -223,7 +223,7 @@ public class PopupManager : SingletonMono<PopupManager> {
                 PageClick.Instance.GlobeState();
             }
         }));
-        ((GameObject)Instantiate(ConfettiPrefab)).transform.localScale = Vector3.one * 5.0f * ((PlaceManager.Instance.CameraSize(PlayerSave.GetLevel(1))) / 11.0f);
+        Instantiate(ConfettiPrefab).transform.localScale = Vector3.one * 5.0f * ((PlaceManager.Instance.CameraSize(PlayerSave.GetLevel(1))) / 11.0f);
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.Confetti);
 	}
 

@@ -21,7 +21,7 @@ public class PopupShopTips : Popup
     {
         // The height/width ratio is rounded to two places so it can be compared exactly with the
         // float literals below; ratios that match none of them leave the button group where it is.
-        float Proportion = (float)Math.Round((float)Screen.height / (float)Screen.width, 2);
+        float Proportion = (float)Math.Round((float)Screen.height / Screen.width, 2);
         if (Proportion == 1.33f)
         {
             ButtonGroupRectTransform.anchoredPosition += Vector2.right * 180;

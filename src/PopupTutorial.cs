@@ -98,7 +98,7 @@ public class PopupTutorial : Popup
         Step = step;
         // The popup panel is placed back on-screen each time, because ResetPopup moves it away.
         RectTransformPopupBack.anchoredPosition = Vector2.up * 595;
-        Proportion = (float)System.Math.Round((float)Screen.height / (float)Screen.width, 2);
+        Proportion = (float)System.Math.Round((float)Screen.height / Screen.width, 2);
         switch (Step)
         {
             case 1:

@@ -125,9 +125,8 @@ public class ShopElement : MonoBehaviour {
 		// created.
 		for (int i = 0; i < BuildingGroup.Instance.GroundList.Count; i++) {
 			if (BuildingGroup.Instance.GroundList [i].childCount <= 0) {
-				BoxType boxType = BoxType.Common;
-				GameObject box = (GameObject)Instantiate (BoxPrefab);
-				box.GetComponent<Box> ().SetBox (boxType, level, BuildingGroup.Instance.GroundList [i]);
+				GameObject box = Instantiate (BoxPrefab);
+				box.GetComponent<Box> ().SetBox (BoxType.Common, level, BuildingGroup.Instance.GroundList [i]);
 				break;
 			}
 		}

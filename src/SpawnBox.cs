@@ -83,8 +83,8 @@ public class SpawnBox : MonoBehaviour {
 
 	private void Start() {
 
-		EventTriggerListener.Get(ButtonSpawnBox).onDown += new EventTriggerListener.VoidDelegate(OnDownEvent);
-		EventTriggerListener.Get(ButtonSpawnBox).onUp += new EventTriggerListener.VoidDelegate(OnUpEvent);
+		EventTriggerListener.Get(ButtonSpawnBox).onDown += OnDownEvent;
+		EventTriggerListener.Get(ButtonSpawnBox).onUp += OnUpEvent;
 
 		// State.
 		SpawnBoxStateContentScript = new SpawnBoxStateContent();
